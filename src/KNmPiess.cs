@@ -365,17 +365,17 @@ namespace KNmPiessBD
             }
             catch (CommunicationException ex)
             {
-                // A communication failure or timeout is not thrown. It returns 0, with p_data_out
+                // A communication failure or timeout is not thrown. It returns 1, with p_data_out
                 // set to 0 and the message placed in p_txtError.
                 p_data_out = 0;
                 p_txtError = ex.Message;
-                return 0;
+                return 1;
             }
             catch (TimeoutException ex)
             {
                 p_data_out = 0;
                 p_txtError = ex.Message;
-                return 0;
+                return 1;
             }
             catch (Exception ex)
             {

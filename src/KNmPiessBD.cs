@@ -47,9 +47,8 @@ namespace KNmPiessBD
             this.Set_Appserver(this.g_valueA, this.g_valueB);
             if (this.ProgramLogin(this.g_data_in, out this.g_data_out, out this.g_Txterror) == 1)
             {
-                // Only a result of 1 stops the reconnect. ProgramLogin returns 0 when it meets a
-                // communication failure or timeout, so the caller's retried call then runs on the
-                // new channel as if login had succeeded.
+                // Only a result of 1 stops the reconnect. ProgramLogin returns 1 too when it meets a
+                // communication failure or timeout, so an unreachable server stops it as well.
                 throw new COMException(this.g_Txterror);
             }
         }

@@ -153,12 +153,17 @@ namespace KNmPiessBD.Tests
         }
 
         [Fact]
-        public void ServidorCaido_DisposeNoFalla()
+        public void ServidorCaido_ProgramLoginDevuelve1_YDisposeNoFalla()
         {
             using (ServidorFixture propio = new ServidorFixture())
             {
+                KNmPiess kn = propio.Conectar();
                 KNmPiess cerrar = propio.Conectar();
                 propio.Host.Abort();
+                object dataOut;
+                string txtError;
+                Assert.Equal(1, kn.ProgramLogin(new object[] { "SWUSUARIO", "clave", "00000" }, out dataOut, out txtError));
+                Assert.NotEmpty(txtError);
                 cerrar.Dispose();
             }
         }
