@@ -66,8 +66,9 @@ namespace KNmPiessBD
         /// <returns></returns>
         public object AS_ApplyUpdates(string ProviderName, object Delta, int MaxErrors, out int ErrorCount, ref object OwnerData)
         {
-            // This method retries after a timeout as well as after a dropped connection, and the
-            // same holds for AS_GetRecords and EjecutarSQL.
+            // This method retries after a dropped connection, and the same holds for AS_GetRecords
+            // and EjecutarSQL. After a timeout it reconnects but does not send the delta again,
+            // because the server may already have applied it.
             try
             {
                 Object iResult = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
@@ -91,8 +92,7 @@ namespace KNmPiessBD
             catch (TimeoutException ex)
             {
                 this.InicializaServer();
-                Object iResult = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
-                return (iResult == null ? DBNull.Value : iResult);
+                throw new System.Runtime.InteropServices.COMException(ex.GetType().FullName + Message);
             }
             catch (Exception ex)
             {
@@ -210,7 +210,7 @@ namespace KNmPiessBD
             }
             catch (TimeoutException ex)
             {
-                // Unlike AS_ApplyUpdates, a timeout here is reported and not retried. The same
+                // Unlike AS_GetRecords, a timeout here is reported and not retried. The same
                 // holds for AS_GetParams and AS_RowRequest.
                 throw new System.Runtime.InteropServices.COMException(ex.GetType().FullName + Message);
             }
@@ -612,10 +612,8 @@ namespace KNmPiessBD
             catch (TimeoutException ex)
             {
                 this.InicializaServer(); 
-                object[] pXData = (object[])pDataIN;
-                int i = com.EjecutarSQL(pXData, out pXData, out pStError);
-                pDataOUT = pXData;
-                return i;
+                // The statement is not sent again: the server may already have run it.
+                throw new COMException(ex.GetType().FullName + "  " + Message);
             }
             catch (Exception ex)
             {

@@ -62,8 +62,9 @@ namespace KNmPiessBD
             g_valueA = valueA;
             g_valueB = valueB;
 
-            // Replaces the current channel. Every proxy method uses whatever channel is here when
-            // it runs.
+            // Replaces the current channel, aborting the old one so its session is released. Every
+            // proxy method uses whatever channel is here when it runs.
+            if (com != null) ((IClientChannel)com).Abort();
             com = new KactusDiscovery.ServiceWrapper<IKNmPiessWCF>(valueA, valueB).Channel;
         }
 

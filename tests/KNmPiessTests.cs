@@ -1,5 +1,9 @@
+extern alias servidor;
 using System;
+using System.Reflection;
 using System.Runtime.InteropServices;
+using System.ServiceModel;
+using System.Threading;
 using KNmPiessWCF;
 using Xunit;
 
@@ -64,14 +68,41 @@ namespace KNmPiessBD.Tests
             Assert.Equal("", parametros);
         }
 
+        /// <summary>
+        /// Servidor que aplica el delta y tarda en responder, para que el cliente agote su tiempo.
+        /// </summary>
+        public class ServidorLento : ServidorAplicacion, servidor::KNmPiessBD.ServiceReference.IKNmPiessWCF
+        {
+            public static int Aplicados;
+
+            public new object AS_ApplyUpdates(string ProviderName, object Delta, int MaxErrors, out int ErrorCount, ref object OwnerData)
+            {
+                object resultado = base.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
+                Interlocked.Increment(ref Aplicados);
+                Thread.Sleep(2000);
+                return resultado;
+            }
+        }
+
         [Fact]
-        public void AS_ApplyUpdates_DevuelveDBNullYOwnerData()
+        public void AS_ApplyUpdates_DevuelveDBNullYOwnerData_YNoReenviaTrasTiempoAgotado()
         {
             int errorCount = -1;
             object ownerData = "";
             Assert.Equal(DBNull.Value, servidor.Conectar().AS_ApplyUpdates("dspNomina", new byte[] { 1, 2, 3 }, 0, out errorCount, ref ownerData));
             Assert.Equal(0, errorCount);
             Assert.Equal("Delta aplicado en dspNomina: 01-02-03", ownerData);
+            using (ServidorFixture propio = new ServidorFixture())
+            {
+                propio.Host.Abort();
+                propio.Host = ServidorAplicacion.Abrir(propio.Puerto, typeof(ServidorLento));
+                KNmPiess kn = propio.Conectar();
+                // The client gives up after one second, while the server has applied the delta.
+                ((IContextChannel)typeof(KNmPiess).GetField("com", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(kn)).OperationTimeout = TimeSpan.FromSeconds(1);
+                Assert.StartsWith("System.TimeoutException", Assert.Throws<COMException>(() => kn.AS_ApplyUpdates("dspNomina", new byte[] { 1 }, 0, out errorCount, ref ownerData)).Message);
+                Assert.Equal(1, ServidorLento.Aplicados);
+                Assert.Equal("dspEmpleados,dspEmpresas,dspNomina", kn.AS_GetProviderNames());
+            }
         }
 
         [Fact]

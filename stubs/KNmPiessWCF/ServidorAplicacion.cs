@@ -20,11 +20,11 @@ namespace KNmPiessWCF
         private string usuario;
 
         /// <summary>
-        /// Abre el servidor en net.tcp://127.0.0.1:puerto/IKNmPiessWCF
+        /// Abre el servidor, o el tipo derivado que se indique, en net.tcp://127.0.0.1:puerto/IKNmPiessWCF
         /// </summary>
-        public static ServiceHost Abrir(int puerto)
+        public static ServiceHost Abrir(int puerto, Type servicio = null)
         {
-            ServiceHost host = new ServiceHost(typeof(ServidorAplicacion));
+            ServiceHost host = new ServiceHost(servicio ?? typeof(ServidorAplicacion));
             host.AddServiceEndpoint(typeof(IKNmPiessWCF), new NetTcpBinding(SecurityMode.None),
                 "net.tcp://127.0.0.1:" + puerto + "/IKNmPiessWCF");
             host.Open();
