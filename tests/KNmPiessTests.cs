@@ -1,9 +1,9 @@
-extern alias servidor;
 using System;
 using System.Reflection;
 using System.Runtime.InteropServices;
 using System.ServiceModel;
 using System.Threading;
+using KNmPiessBD.ServiceReference;
 using KNmPiessWCF;
 using Xunit;
 
@@ -71,7 +71,7 @@ namespace KNmPiessBD.Tests
         /// <summary>
         /// Servidor que aplica el delta y tarda en responder, para que el cliente agote su tiempo.
         /// </summary>
-        public class ServidorLento : ServidorAplicacion, servidor::KNmPiessBD.ServiceReference.IKNmPiessWCF
+        public class ServidorLento : ServidorAplicacion, IKNmPiessWCF
         {
             public static int Aplicados;
 
