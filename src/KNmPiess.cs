@@ -25,7 +25,7 @@ namespace KNmPiessBD
             {
                 throw new COMException(ex.Message);
             }
-            catch (CommunicationException ex)
+            catch (CommunicationException)
             {
                 // Reconnects and logs in again, then retries once. If the retry throws, the
                 // exception is thrown from inside a catch clause, so the catch clauses below do
@@ -80,7 +80,7 @@ namespace KNmPiessBD
             {
                 throw new COMException(ex.Message);
             }
-            catch (CommunicationException ex)
+            catch (CommunicationException)
             {
                 this.InicializaServer();
                 // The whole call is sent again with the same Delta and OwnerData. If the first
@@ -152,7 +152,7 @@ namespace KNmPiessBD
             {
                 throw new COMException(ex.Message);
             }
-            catch (CommunicationException ex)
+            catch (CommunicationException)
             {
                 this.InicializaServer();
                 // The retry reuses xParams as it stands after the failed call.
@@ -160,7 +160,7 @@ namespace KNmPiessBD
                 Params = "";
                 return iResult;
             }
-            catch (TimeoutException ex)
+            catch (TimeoutException)
             {
                 this.InicializaServer();
                 object iResult = com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref xParams, ref OwnerData);
@@ -203,7 +203,7 @@ namespace KNmPiessBD
             {
                 throw new COMException(ex.Message);
             }
-            catch (CommunicationException ex)
+            catch (CommunicationException)
             {
                 this.InicializaServer();
                 return com.AS_DataRequest(ProviderName, xData);
@@ -241,7 +241,7 @@ namespace KNmPiessBD
             {
                 throw new COMException(ex.Message);
             }
-            catch (CommunicationException ex)
+            catch (CommunicationException)
             {
                 this.InicializaServer();
                 return com.AS_GetParams(ProviderName, ref OwnerData);
@@ -281,7 +281,7 @@ namespace KNmPiessBD
             {
                 throw new COMException(ex.Message);
             }
-            catch (CommunicationException ex)
+            catch (CommunicationException)
             {
                 this.InicializaServer();
                 return com.AS_RowRequest(ProviderName, Row, RequestType, ref OwnerData);
@@ -599,7 +599,7 @@ namespace KNmPiessBD
             {
                 throw new COMException(ex.Message);
             }
-            catch (CommunicationException ex)
+            catch (CommunicationException)
             {
                 this.InicializaServer(); 
                 // The input is cast again from pDataIN, because the pXData in the try block is out
