@@ -37,7 +37,7 @@ namespace KNmPiessBD
             {
                 // TimeoutException does not derive from CommunicationException, so it needs its
                 // own clause. Here it is not retried.
-                throw new System.Runtime.InteropServices.COMException(ex.GetType().FullName + Message);
+                throw new COMException(ex.GetType().FullName + Message);
             }
             catch (Exception ex)
             {
@@ -92,7 +92,7 @@ namespace KNmPiessBD
             catch (TimeoutException ex)
             {
                 this.InicializaServer();
-                throw new System.Runtime.InteropServices.COMException(ex.GetType().FullName + Message);
+                throw new COMException(ex.GetType().FullName + Message);
             }
             catch (Exception ex)
             {
@@ -212,7 +212,7 @@ namespace KNmPiessBD
             {
                 // Unlike AS_GetRecords, a timeout here is reported and not retried. The same
                 // holds for AS_GetParams and AS_RowRequest.
-                throw new System.Runtime.InteropServices.COMException(ex.GetType().FullName + Message);
+                throw new COMException(ex.GetType().FullName + Message);
             }
             catch (Exception ex)
             {
@@ -248,7 +248,7 @@ namespace KNmPiessBD
             }
             catch (TimeoutException ex)
             {
-                throw new System.Runtime.InteropServices.COMException(ex.GetType().FullName + Message);
+                throw new COMException(ex.GetType().FullName + Message);
             }
             catch (Exception ex)
             {
@@ -288,7 +288,7 @@ namespace KNmPiessBD
             }
             catch (TimeoutException ex)
             {
-                throw new System.Runtime.InteropServices.COMException(ex.GetType().FullName + Message);
+                throw new COMException(ex.GetType().FullName + Message);
             }
             catch (Exception ex)
             {
@@ -321,13 +321,13 @@ namespace KNmPiessBD
             {
                 throw new COMException(ex.Message);
             }
-            catch (System.ServiceModel.CommunicationException ex)
+            catch (CommunicationException ex)
             {
                 throw new COMException(ex.Message);
             }
             catch (TimeoutException ex)
             {
-                throw new System.Runtime.InteropServices.COMException(ex.GetType().FullName + Message);
+                throw new COMException(ex.GetType().FullName + Message);
             }
             catch (Exception ex)
             {
@@ -416,11 +416,11 @@ namespace KNmPiessBD
             {
                 // Generic never reconnects. Both kinds of failure end up as a COMException
                 // carrying the inactivity message.
-                throw new System.Runtime.InteropServices.COMException(ex.GetType().FullName + Message);
+                throw new COMException(ex.GetType().FullName + Message);
             }
             catch (TimeoutException ex)
             {
-                throw new System.Runtime.InteropServices.COMException(ex.GetType().FullName + Message);
+                throw new COMException(ex.GetType().FullName + Message);
             }
             catch (Exception ex)
             {
