@@ -497,9 +497,8 @@ namespace KNmPiessBD
         {
             try
             {
-                object[] pArrProgramaconv = (object[])pArrPrograma;
                 object[] pXOutData;
-                com.BuscarPathProgramaArreglo(pArrProgramaconv, pStParams, pStTipUsua, pStCodUsua, out pXOutData);
+                com.BuscarPathProgramaArreglo((object[])pArrPrograma, pStParams, pStTipUsua, pStCodUsua, out pXOutData);
                 pDataOUT = pXOutData;
             }
             catch (FaultException ex)
@@ -528,9 +527,7 @@ namespace KNmPiessBD
         {
             try
             {
-                object[] pXData = (object[])pDataIN;
-                int i = com.GenerarRMT(pXData);
-                return i;
+                return com.GenerarRMT((object[])pDataIN);
             }
             catch (FaultException ex)
             {
@@ -557,8 +554,7 @@ namespace KNmPiessBD
         {
             try
             {
-                object[] pXData = (object[])pDataIN;
-                com.AsignaEmpresa(pXData);
+                com.AsignaEmpresa((object[])pDataIN);
             }
             catch (FaultException ex)
             {
@@ -633,9 +629,8 @@ namespace KNmPiessBD
             {
                 // GenericMethod does not retry. A dropped connection is reported with the
                 // inactivity message, and the channel is not rebuilt.
-                object[] pXData = (object[])pDataIn;
                 object[] pXOutData;
-                int i = com.GenericMethod(pXData, out pXOutData, out pStError);
+                int i = com.GenericMethod((object[])pDataIn, out pXOutData, out pStError);
                 pDataOut = pXOutData;
                 return i;
             }
