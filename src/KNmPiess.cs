@@ -130,7 +130,7 @@ namespace KNmPiessBD
             if (Params is DBNull) Params = "";
 
             object[] xParams;
-            if (Params is object[] && !(Params is DBNull))
+            if (Params is object[])
             {
                 xParams = (object[])Params;
             }
@@ -392,7 +392,7 @@ namespace KNmPiessBD
         {
             object[] xData;
             // A Null variant is sent as [""]. Any other value must be an object[].
-            if ((pDataIN is DBNull))
+            if (pDataIN is DBNull)
             {
                 xData = new object[1];
                 xData[0] = "";
